@@ -52,6 +52,8 @@ namespace dragon.rvt.checking.Data
             foreach (Element floor in FilterUtil.FilterType(doc, typeof(Floor), view))
             {
                 string floorId = floor.Id.ToString();
+                // The family instances that the slab hosts: trusses (family name with "桁架") or embedded parts.
+                ILookup<bool, FamilyInstance> hosted = instances.Where(i => i.Host?.Id == floor.Id).ToLookup(i => i.Symbol.FamilyName.Contains("桁架"));
                 BoundingBoxXYZ box = floor.get_BoundingBox(null);
                 double dx = box.Max.X - box.Min.X;
                 double dy = box.Max.Y - box.Min.Y;
@@ -63,13 +65,11 @@ namespace dragon.rvt.checking.Data
                     FloorHeight = UnitsConvertor.ConvertFeetToMM(box.Max.Z - box.Min.Z),
                     No = floor.LookupParameter("编号")?.AsString(),
                     OpeningDatas = openings.Where(o => o.Host?.Id == floor.Id).Select(读取洞口).ToList(),
-                    PreBuriedDatas = instances.Where(i => i.Host?.Id == floor.Id && !i.Symbol.FamilyName.Contains("桁架"))
-                        .Select(i => new 预埋件数据 { Id = i.Id.ToString(), Type = i.Name, RefeXYZ = UnitsConvertor.ConvertFromXYZ(((LocationPoint)i.Location).Point) })
+                    PreBuriedDatas = hosted[false].Select(i => new 预埋件数据 { Id = i.Id.ToString(), Type = i.Name, RefeXYZ = UnitsConvertor.ConvertFromXYZ(((LocationPoint)i.Location).Point) })
                         .ToList()
                 });
                 rebarDatas.AddRange(rebars.Where(r => r.GetHostId() == floor.Id).Select(r => 读取底板配筋(r, floorId)));
-                trussDatas.AddRange(instances.Where(i => i.Host?.Id == floor.Id && i.Symbol.FamilyName.Contains("桁架"))
-                    .GroupBy(i => i.Symbol.Name).Select(g => 读取桁架钢筋(g.Key, g.ToList(), floorId)));
+                trussDatas.AddRange(hosted[true].GroupBy(i => i.Symbol.Name).Select(g => 读取桁架钢筋(g.Key, g.ToList(), floorId)));
             }
 
             MySQLHelper helper = new MySQLHelper();

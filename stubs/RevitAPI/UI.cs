@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
 {
-    public enum Result { Cancelled = -1, Succeeded = 0, Failed = 1 }
+    public enum Result { Succeeded = 0, Failed = 1 }
 
     public interface IExternalApplication
     {
