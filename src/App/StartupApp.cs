@@ -32,9 +32,9 @@ namespace ExportFloorData.App
         public StartupApp()
         {
             // Both events use the same handler, so reflection-only loads and normal loads both
-            // look in the add-in folder.
-            AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += ResolveAssembly;
-            AppDomain.CurrentDomain.AssemblyResolve += ResolveAssembly;
+            // look in the add-in folder; a reflection-only load gets a reflection-only assembly.
+            AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += (sender, args) => ResolveAssembly(sender, args, true);
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, args) => ResolveAssembly(sender, args, false);
         }
         public Result OnShutdown(UIControlledApplication application)
         {
@@ -146,7 +146,7 @@ namespace ExportFloorData.App
             return path;
         }
 
-        private Assembly ResolveAssembly(object sender, ResolveEventArgs args)
+        private Assembly ResolveAssembly(object sender, ResolveEventArgs args, bool reflectionOnly)
         {
             Assembly execAssembly = Assembly.GetExecutingAssembly();
             string _assemblyPath = Path.GetDirectoryName(execAssembly.Location);
@@ -184,7 +184,7 @@ namespace ExportFloorData.App
             }
             if (!string.IsNullOrEmpty(name) && File.Exists(fileres))
             {
-                Assembly assembly = Assembly.LoadFrom(fileres);
+                Assembly assembly = reflectionOnly ? Assembly.ReflectionOnlyLoadFrom(fileres) : Assembly.LoadFrom(fileres);
                 return assembly;
             }
             // Returning null leaves the load as unresolved and falls back to the runtime's normal

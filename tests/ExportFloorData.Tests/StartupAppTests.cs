@@ -11,10 +11,11 @@ namespace ExportFloorData.Tests
     public class StartupAppTests
     {
         /// <summary>
-        /// Saves an empty assembly under the add-in's folder, which xunit's shadow copy keeps apart
-        /// from the test's base folder, as Revit's own folder is kept apart from the add-in's.
+        /// Saves an assembly holding one public type 类 under the add-in's folder, which xunit's shadow
+        /// copy keeps apart from the test's base folder, as Revit's own folder is kept apart from the
+        /// add-in's.
         /// </summary>
-        private static AssemblyName 写入程序集(string name, string culture)
+        private static Type 写入程序集(string name, string culture, Type parent = null)
         {
             string folder = Path.GetDirectoryName(typeof(StartupApp).Assembly.Location);
             Assert.NotEqual(Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory).TrimEnd('/'), folder);
@@ -22,9 +23,9 @@ namespace ExportFloorData.Tests
             string dir = Path.Combine(folder, culture);
             Directory.CreateDirectory(dir);
             var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(assemblyName, AssemblyBuilderAccess.Save, dir);
-            builder.DefineDynamicModule(name, name + ".dll");
+            Type type = builder.DefineDynamicModule(name, name + ".dll").DefineType("类", TypeAttributes.Public, parent).CreateType();
             builder.Save(name + ".dll");
-            return assemblyName;
+            return type;
         }
 
         [Fact]
@@ -38,6 +39,10 @@ namespace ExportFloorData.Tests
             写入程序集(name + ".resources", "zh-CN");
             Assert.Equal("zh-CN", Assembly.Load(name + ".resources, Culture=zh-CN").GetName().CultureInfo.Name);
             Assert.Throws<FileNotFoundException>(() => Assembly.Load(name + "x.resources"));
+
+            写入程序集(name + "用户", "", 写入程序集(name + "依赖", ""));
+            string user = Path.Combine(Path.GetDirectoryName(typeof(StartupApp).Assembly.Location), name + "用户.dll");
+            Assert.True(Assembly.ReflectionOnlyLoadFrom(user).GetType("类").BaseType.Assembly.ReflectionOnly);
         }
     }
 }
