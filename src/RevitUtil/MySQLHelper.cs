@@ -61,25 +61,31 @@ namespace ExportFloorData.RevitUtil
                 // The connection is opened here and kept open through the loop because the nested
                 // opening and embedded-part writers depend on it.
                 con.Open();
-                int iRow = cmd.ExecuteNonQuery();
-
-                // Unlike the other writers, this loop does not catch a failed slab insert. The
-                // exception propagates out of the method, and the remaining slabs are skipped.
-                foreach (预制板数据 tdata in datas)
+                try
                 {
-                    string insertSql = "insert into PrecastFloors (ElementId,Length,Width,Height,FloorNo,ProjectId)  values (@p0,@p1,@p2,@p3,@p4,@p5)";
-                    MySqlCommand cmdi = new MySqlCommand(insertSql, con);
-                    AddParameters(cmdi, tdata.Id, tdata.FloorLength, tdata.FloorWidth, tdata.FloorHeight, tdata.No, projectId);
-                    int count = cmdi.ExecuteNonQuery();
+                    int iRow = cmd.ExecuteNonQuery();
 
-                    // Each slab's children are written right after the slab itself, so they carry
-                    // the Id just inserted. For example, a slab with three openings produces three
-                    // Openings rows with that Id as FloorId.
-                    写入洞口数据(tdata.OpeningDatas, tdata.Id);
-                    写入预埋件数据(tdata.PreBuriedDatas, tdata.Id);
+                    // Unlike the other writers, this loop does not catch a failed slab insert. The
+                    // exception propagates out of the method, and the remaining slabs are skipped;
+                    // the connection is still closed, so later writers can open it again.
+                    foreach (预制板数据 tdata in datas)
+                    {
+                        string insertSql = "insert into PrecastFloors (ElementId,Length,Width,Height,FloorNo,ProjectId)  values (@p0,@p1,@p2,@p3,@p4,@p5)";
+                        MySqlCommand cmdi = new MySqlCommand(insertSql, con);
+                        AddParameters(cmdi, tdata.Id, tdata.FloorLength, tdata.FloorWidth, tdata.FloorHeight, tdata.No, projectId);
+                        int count = cmdi.ExecuteNonQuery();
+
+                        // Each slab's children are written right after the slab itself, so they carry
+                        // the Id just inserted. For example, a slab with three openings produces three
+                        // Openings rows with that Id as FloorId.
+                        写入洞口数据(tdata.OpeningDatas, tdata.Id);
+                        写入预埋件数据(tdata.PreBuriedDatas, tdata.Id);
+                    }
                 }
-
-                con.Close();
+                finally
+                {
+                    con.Close();
+                }
             }
         }
 
@@ -212,14 +218,20 @@ namespace ExportFloorData.RevitUtil
             using (MySqlCommand cmd = new MySqlCommand(mysqlStr, con))
             {
                 con.Open();
-                int iRow = cmd.ExecuteNonQuery();
-                string insertSql = "insert into RevitProjects (ProjectId,ProjectName,FloorText,CreateTime)  values (@p0,@p1,@p2,@p3)";
-                MySqlCommand cmdi = new MySqlCommand(insertSql, con);
-                // CreateTime is the local time, formatted by the current culture and stored as
-                // text.
-                AddParameters(cmdi, id, projectName, levelStr, DateTime.Now.ToString());
-                int count = cmdi.ExecuteNonQuery();
-                con.Close();
+                try
+                {
+                    int iRow = cmd.ExecuteNonQuery();
+                    string insertSql = "insert into RevitProjects (ProjectId,ProjectName,FloorText,CreateTime)  values (@p0,@p1,@p2,@p3)";
+                    MySqlCommand cmdi = new MySqlCommand(insertSql, con);
+                    // CreateTime is the local time, formatted by the current culture and stored as
+                    // text.
+                    AddParameters(cmdi, id, projectName, levelStr, DateTime.Now.ToString());
+                    int count = cmdi.ExecuteNonQuery();
+                }
+                finally
+                {
+                    con.Close();
+                }
             }
         }
 

@@ -74,7 +74,7 @@ namespace ExportFloorData.Tests
         }
 
         [Fact]
-        public void A_refused_rebar_row_is_skipped_and_a_refused_slab_stops_the_slab_writer()
+        public void A_refused_rebar_row_is_skipped_and_a_refused_slab_or_project_row_throws_and_frees_the_connection()
         {
             var helper = new MySQLHelper();
             helper.写入底板配筋数据(new List<底板配筋数据>
@@ -84,13 +84,15 @@ namespace ExportFloorData.Tests
             }, "p");
             Assert.Equal(new[] { "B2-1|2" }, 测试数据库.查询("SELECT No, FloorId FROM FloorRebars"));
 
+            Assert.Throws<MySqlException>(() => helper.写入项目信息("p", new string('长', 51), "F1"));
             Assert.Throws<MySqlException>(() => helper.写入预制板数据(new List<预制板数据>
             {
                 new 预制板数据 { Id = new string('1', 256), No = "B1" },
                 new 预制板数据 { Id = "2", No = "B2" }
             }, "p"));
-            helper.DisposeCon();
             Assert.Empty(测试数据库.查询("SELECT * FROM PrecastFloors"));
+            helper.写入桁架钢筋数据(new List<桁架钢筋数据> { new 桁架钢筋数据 { 规格 = "A80", 板ID = "2" } }, "p");
+            Assert.Equal(new[] { "A80|2" }, 测试数据库.查询("SELECT Specs, FloorId FROM TrussRebars"));
         }
     }
 }
