@@ -58,26 +58,27 @@ namespace ExportFloorData
 
         /// <summary>
         /// Checks host, database, user name and password in that order. It reports only the first
-        /// empty field and returns false at that point.
+        /// field that is empty or holds only spaces, which would be saved empty once trimmed, and
+        /// returns false at that point.
         /// </summary>
         private bool IsInputValid()
         {
-            if (string.IsNullOrEmpty(tb_host.Text))
+            if (string.IsNullOrWhiteSpace(tb_host.Text))
             {
                 MessageBox.Show("请输入主机IP。");
                 return false;
             }
-            if(string.IsNullOrEmpty(tb_dbName.Text))
+            if(string.IsNullOrWhiteSpace(tb_dbName.Text))
             {
                 MessageBox.Show("请输入数据库名称。");
                 return false;
             }
-            if (string.IsNullOrEmpty(tb_userName.Text))
+            if (string.IsNullOrWhiteSpace(tb_userName.Text))
             {
                 MessageBox.Show("请输入用户名。");
                 return false;
             }
-            if (string.IsNullOrEmpty(tb_pwd.Password))
+            if (string.IsNullOrWhiteSpace(tb_pwd.Password))
             {
                 MessageBox.Show("请输入密码。");
                 return false;
