@@ -25,10 +25,10 @@ namespace ExportFloorData.App
         /// Holds the full path of the add-in DLL file rather than a folder, as built by
         /// GetAssemblyPath, and is passed to PushButtonData as the assembly path.
         /// </summary>
-        public static string AssemblyDirectoryPath;
+        public static string AssemblyPath;
         private string tabName = "mellavan数据中台";
         private string panelName = "预制叠合板";//第一列
-        private string btnName_ExportQiaoduan = "导出叠合板mellavan数据";
+        private string btnName_ExportFloorData = "导出叠合板mellavan数据";
         public StartupApp()
         {
             // Both events use the same handler, so reflection-only loads and normal loads both
@@ -47,18 +47,18 @@ namespace ExportFloorData.App
             //创建按钮
             //绑定指令
             //当前目录
-            AssemblyDirectoryPath = GetAssemblyPath();
+            AssemblyPath = GetAssemblyPath();
             // The tab has to exist before a panel can be looked up or created under tabName.
             InitRibbonTab(application);
-            RibbonPanel qcPanel =  CreatQcPanel(application);
+            RibbonPanel floorPanel = CreateFloorPanel(application);
 
-            if (qcPanel != null) //创建面板-质检面板
+            if (floorPanel != null) //创建面板-预制叠合板面板
             {
                 try
                 {
 
-                    //质检面板
-                    InitCommands(application, qcPanel);//绑定质检指令 
+                    //预制叠合板面板
+                    InitCommands(application, floorPanel);//绑定导出指令
                     
                 }
                 catch (Exception e)
@@ -86,7 +86,7 @@ namespace ExportFloorData.App
                 // ignored
             }
         }
-        private RibbonPanel CreatQcPanel(UIControlledApplication application)
+        private RibbonPanel CreateFloorPanel(UIControlledApplication application)
         {
             // Reuses a panel of the same name on this tab, so running startup again does not add a
             // duplicate panel.
@@ -99,7 +99,7 @@ namespace ExportFloorData.App
             return panel;
         }
         /// <summary>
-        /// 绑定质检指令
+        /// 绑定导出指令
         /// </summary>
         /// <param name="application"></param>
         /// <param name="panel"></param>
@@ -107,10 +107,10 @@ namespace ExportFloorData.App
         {
             if (panel != null)
             {
-                //质检面板
-                PushButtonData levelComponentMng = new PushButtonData("levelComponentMng2",
-                      btnName_ExportQiaoduan,
-                    AssemblyDirectoryPath,
+                //预制叠合板面板
+                PushButtonData exportButtonData = new PushButtonData("levelComponentMng2",
+                      btnName_ExportFloorData,
+                    AssemblyPath,
                     typeof(ExportFloorDataCommand).FullName)
                 {
                     Image = ConvertToImageSource(Resources.btn_export4),
@@ -119,7 +119,7 @@ namespace ExportFloorData.App
                 };
                 // The command class is named through typeof(...).FullName, so the button stays
                 // bound to ExportFloorDataCommand if that class is renamed.
-                panel.AddItem(levelComponentMng);
+                panel.AddItem(exportButtonData);
             }
             
         }
@@ -132,24 +132,21 @@ namespace ExportFloorData.App
             MemoryStream ms = new MemoryStream();
             iconResource.Save(ms);
             System.Windows.Media.ImageSourceConverter converter = new System.Windows.Media.ImageSourceConverter();
-            System.Windows.Media.ImageSource imageSource =
-                (System.Windows.Media.ImageSource)converter.ConvertFrom(ms);
-            return imageSource;
+            return (System.Windows.Media.ImageSource)converter.ConvertFrom(ms);
         }
 
         public static string GetAssemblyPath()
         {
-            string codeBase = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            string assemblyFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             // The file name is fixed, so the returned path points at this assembly only while the
             // DLL keeps that name.
-            string path = Path.Combine(codeBase, "ExportFloorData2016.dll");
-            return path;
+            return Path.Combine(assemblyFolder, "ExportFloorData2016.dll");
         }
 
         private Assembly ResolveAssembly(object sender, ResolveEventArgs args, bool reflectionOnly)
         {
             Assembly execAssembly = Assembly.GetExecutingAssembly();
-            string _assemblyPath = Path.GetDirectoryName(execAssembly.Location);
+            string assemblyFolder = Path.GetDirectoryName(execAssembly.Location);
             string[] parts = args.Name.Split(',');
             string name = parts[0];
             string fileName = name + ".dll";
@@ -170,7 +167,7 @@ namespace ExportFloorData.App
                             if (vals.Length == 2 && vals[0].Trim() == "Culture")
                             {
                                 culture = vals[1].Trim();
-                                string path = Path.Combine(_assemblyPath, culture);
+                                string path = Path.Combine(assemblyFolder, culture);
                                 fileres = Path.Combine(path, fileName);
                                 break;
                             }
@@ -180,12 +177,11 @@ namespace ExportFloorData.App
             }
             else
             {
-                fileres = Path.Combine(_assemblyPath, fileName);
+                fileres = Path.Combine(assemblyFolder, fileName);
             }
             if (!string.IsNullOrEmpty(name) && File.Exists(fileres))
             {
-                Assembly assembly = reflectionOnly ? Assembly.ReflectionOnlyLoadFrom(fileres) : Assembly.LoadFrom(fileres);
-                return assembly;
+                return reflectionOnly ? Assembly.ReflectionOnlyLoadFrom(fileres) : Assembly.LoadFrom(fileres);
             }
             // Returning null leaves the load as unresolved and falls back to the runtime's normal
             // failure handling.
