@@ -63,7 +63,7 @@ namespace ExportFloorData.RevitUtil
                 con.Open();
                 try
                 {
-                    int iRow = cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
 
                     // Unlike the other writers, this loop does not catch a failed slab insert. The
                     // exception propagates out of the method, and the remaining slabs are skipped;
@@ -73,7 +73,7 @@ namespace ExportFloorData.RevitUtil
                         string insertSql = "insert into PrecastFloors (ElementId,Length,Width,Height,FloorNo,ProjectId)  values (@p0,@p1,@p2,@p3,@p4,@p5)";
                         MySqlCommand cmdi = new MySqlCommand(insertSql, con);
                         AddParameters(cmdi, tdata.Id, tdata.FloorLength, tdata.FloorWidth, tdata.FloorHeight, tdata.No, projectId);
-                        int count = cmdi.ExecuteNonQuery();
+                        cmdi.ExecuteNonQuery();
 
                         // Each slab's children are written right after the slab itself, so they carry
                         // the Id just inserted. For example, a slab with three openings produces three
@@ -96,7 +96,7 @@ namespace ExportFloorData.RevitUtil
             using (MySqlCommand cmd = new MySqlCommand(mysqlStr, con))
             {
                 con.Open();
-                int iRow = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
                 // Each row is inserted separately. A failing row is written to the debug output
                 // and skipped, so the remaining rows are still stored.
@@ -108,7 +108,7 @@ namespace ExportFloorData.RevitUtil
                         MySqlCommand cmdi = new MySqlCommand(insertSql, con);
                         // 板ID links each rebar row to its slab through the FloorId column.
                         AddParameters(cmdi, tdata.编号, tdata.规格, tdata.实例参数, tdata.钢筋类型, tdata.单根长, tdata.总长, tdata.总重, tdata.板ID, projectId);
-                        int count = cmdi.ExecuteNonQuery();
+                        cmdi.ExecuteNonQuery();
                    }
                    catch(Exception e)
                    {
@@ -127,7 +127,7 @@ namespace ExportFloorData.RevitUtil
             using (MySqlCommand cmd = new MySqlCommand(mysqlStr, con))
             {
                 con.Open();
-                int iRow = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
                 foreach (桁架钢筋数据 tdata in datas)
                 {
@@ -138,7 +138,7 @@ namespace ExportFloorData.RevitUtil
                         // The argument order follows the column list: 规格 goes to Specs, 道数 to
                         // LanesCount, and so on, with ProjectId last.
                         AddParameters(cmdi, tdata.规格, tdata.道数, tdata.单根长度, tdata.单根重, tdata.总长, tdata.总重, tdata.板ID, projectId);
-                        int count = cmdi.ExecuteNonQuery();
+                        cmdi.ExecuteNonQuery();
                     }
                     catch (Exception e)
                     {
@@ -158,7 +158,7 @@ namespace ExportFloorData.RevitUtil
             {
                 // This command runs on the connection the caller already opened. Called on its own
                 // while the connection is closed, ExecuteNonQuery throws.
-                int iRow = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
                 foreach (洞口数据 tdata in datas)
                 {
@@ -169,7 +169,7 @@ namespace ExportFloorData.RevitUtil
                         // RefeXYZ and Diameter are stored as the text that their string conversion
                         // gives, not as separate numeric columns.
                         AddParameters(cmdi, tdata.Id, tdata.ShapeStr, tdata.Diameter, tdata.RefeXYZ, floorId);
-                        int count = cmdi.ExecuteNonQuery();
+                        cmdi.ExecuteNonQuery();
                     }
                     catch (Exception e)
                     {
@@ -187,7 +187,7 @@ namespace ExportFloorData.RevitUtil
             {
                 // The same precondition as 写入洞口数据 applies: the shared connection must already be
                 // open.
-                int iRow = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
                 foreach (预埋件数据 tdata in datas)
                 {
@@ -196,7 +196,7 @@ namespace ExportFloorData.RevitUtil
                         string insertSql = "insert into PreBurieds (ElementId,Type,Coordinate,FloorId)  values (@p0,@p1,@p2,@p3)";
                         MySqlCommand cmdi = new MySqlCommand(insertSql, con);
                         AddParameters(cmdi, tdata.Id, tdata.Type, tdata.RefeXYZ, floorId);
-                        int count = cmdi.ExecuteNonQuery();
+                        cmdi.ExecuteNonQuery();
                     }
                     catch (Exception e)
                     {
@@ -220,13 +220,13 @@ namespace ExportFloorData.RevitUtil
                 con.Open();
                 try
                 {
-                    int iRow = cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                     string insertSql = "insert into RevitProjects (ProjectId,ProjectName,FloorText,CreateTime)  values (@p0,@p1,@p2,@p3)";
                     MySqlCommand cmdi = new MySqlCommand(insertSql, con);
                     // CreateTime is the local time, formatted by the current culture and stored as
                     // text.
                     AddParameters(cmdi, id, projectName, levelStr, DateTime.Now.ToString());
-                    int count = cmdi.ExecuteNonQuery();
+                    cmdi.ExecuteNonQuery();
                 }
                 finally
                 {
@@ -242,7 +242,7 @@ namespace ExportFloorData.RevitUtil
                 using (MySqlCommand cmd = new MySqlCommand(sqlStr, con))
                 {
                     con.Open();
-                    int iRow = cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                     con.Close();
                 }
 

@@ -18,8 +18,7 @@ namespace ExportFloorData.RevitUtil
         public static XYZ ConvertFromXYZ(XYZ xYZ)
         {
             // Each axis is converted separately, so (1, 0, 2) ft becomes (304.8, 0, 609.6) mm.
-            XYZ newXYZ = new XYZ(ConvertFeetToMM(xYZ.X), ConvertFeetToMM(xYZ.Y), ConvertFeetToMM(xYZ.Z));
-            return newXYZ;
+            return new XYZ(ConvertFeetToMM(xYZ.X), ConvertFeetToMM(xYZ.Y), ConvertFeetToMM(xYZ.Z));
         }
 
     }
